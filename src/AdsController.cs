@@ -45,6 +45,7 @@ public class AdsController : MonoBehaviour
 
     void Start()
     {
+        StartCoroutine(doAdsCntTask());
     }
 
     protected void OnDestroy()
@@ -52,7 +53,7 @@ public class AdsController : MonoBehaviour
         current = null;
     }
 
-    public void playAds(kRewardType type, AdsCallback success, AdsCallback failure)
+    public void playAds(kRewardType type, AdsCallback success, AdsCallback failure = null)
     {
         // Replaces any pending pair. Each callback runs at most once and is then cleared.
         successCallback = success;

@@ -34,6 +34,7 @@ public class AppDelegate : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        Director.replaceScene("MenuScene");
 
     }
 

@@ -8,7 +8,7 @@ public class Director {
     public System.Collections.Generic.List<String> sceneList;
     private static Director _singleton = new Director();
     public class MenuSceneConfig{
-        public bool fadeIn;
+        public bool fadeIn = true;
     }
     public Director.MenuSceneConfig menuSceneConfig;
     

@@ -77,6 +77,14 @@ public class IapCoinItem : MonoBehaviour {
 
     void didPressBuyBtn(GameObject btn)
     {
+        if(PublishController.getPublisher() == kPublisher.androidTaptap)
+        {
+            AssemblyCSharp.MelvoNexPayAdaptor.sharedAdaptor().startPayCoin(coinId);
+        }
+        else
+        {
+            IapController.current.buyProduct(IapController.getProductId(coinId.ToString()));
+        }
     }
 
     void didRecvNotify_iapResult(Notification noti)

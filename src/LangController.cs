@@ -58,7 +58,7 @@ public class LangController : MonoBehaviour
 	
 	private void setSysLang ()
 	{
-		curLangId = kLangId.auto;
+		curLangId = global::kLangId.auto;
 		string languageStr = string.Empty;
 		
 		

@@ -203,6 +203,7 @@ public class MainSceneController : MonoBehaviour
     while (this.isGaming)
     {
       ts = new TimeSpan(0, 0, this.gameTime);
+      this.timeLabel.text = string.Format("{0:d2}:{1:d2}", (int)ts.TotalMinutes, ts.Seconds);
       yield return new WaitForSeconds(1.0f);
       this.gameTime++;
       // Fires once per match, after five seconds of play.
@@ -359,6 +360,7 @@ public class MainSceneController : MonoBehaviour
   public void addScore(int deltaScore)
   {
     this.score += deltaScore;
+    this.scoreLabel.text = this.score.ToString();
     this.totalKill++;
     this.combo++;
     // Every 10th consecutive kill plays an emotion and a sound; the sound index caps at Combo_8

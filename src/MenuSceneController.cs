@@ -127,6 +127,7 @@ public class MenuSceneController : MonoBehaviour {
     }
     IEnumerator loadEnvironmentTask() {
         var fader = Director.SharedDirector().menuSceneConfig.fadeIn ? CommonUI.createUI<SceneFader>() : null;
+        Director.SharedDirector().menuSceneConfig.fadeIn = true;
         // The mask is made fully opaque before loading so the environment appears behind it, then
         // fades in over one second.
         if (fader != null)

@@ -62,12 +62,12 @@ public class Skill_Bullet : Skill
 			return;
 		}
 		
-		if ((targetMask & TargetMask.Character) > 0) {
+		if ((targetMask & Skill.TargetBit.character) > 0) {
 			if (LayerMask.NameToLayer("Character") == other.gameObject.layer) {
 				MainSceneController.current.character.hurt(damage, caster.GetComponent<Enemy>());
 				Destroy(gameObject);
 			}
-		} else if ((targetMask & TargetMask.Enemy) > 0) {
+		} else if ((targetMask & Skill.TargetBit.enemy) > 0) {
 			if (LayerMask.NameToLayer("Enemy") == other.gameObject.layer) {
 				Enemy enemy = other.gameObject.GetComponentInParent<Enemy>();
 				if (enemy != null) {

@@ -45,7 +45,7 @@ public class Skill_Circle : Skill
 		yield return new WaitForSeconds(damagePreDly);
 		
 		//本圈对敌人发出作用
-		if ((targetMask & TargetMask.Enemy) > 0) {
+		if ((targetMask & Skill.TargetBit.enemy) > 0) {
 			List<Enemy> enemys = findNearEnemies(range, false);
 			foreach (Enemy enemy in enemys) {
 				enemy.hurtOnce(damage);
@@ -53,7 +53,7 @@ public class Skill_Circle : Skill
 		}
 		
 		//范围内有玩家危险！
-		if ((targetMask & TargetMask.Character) > 0 && isCharacterInRange(range)) {
+		if ((targetMask & Skill.TargetBit.character) > 0 && isCharacterInRange(range)) {
 			MainSceneController.current.character.hurt(damage, null);
 		}
 		

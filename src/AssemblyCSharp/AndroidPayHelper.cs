@@ -15,6 +15,7 @@ namespace AssemblyCSharp
 		}
 
 		public void pay(string goodsDesc , int price , Dictionary<string,string> dict){
+			launchPayActivity (new AndroidJavaObject (payDataClassDefinition, goodsDesc, price, dictToMap (dict)));
 		}
 
 		/// <summary>
@@ -50,6 +51,7 @@ namespace AssemblyCSharp
 		{
 			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+			currentActivity.Call ("pay", payData, new PayUnityCallback ());
 		}
 
 		public static AndroidPayHelper sharedHelper(){
@@ -62,19 +64,19 @@ namespace AssemblyCSharp
 
 		public void onPaySuccess(AndroidJavaObject obj)
 		{
-
+			IapController.finishPurchase (toHashMap (obj.Call<AndroidJavaObject> ("get", 2)).strForKey ("productId"), true);
 		}
 
 		public void onPayFailure(AndroidJavaObject obj)
 		{
-			
+			IapController.finishPurchase (toHashMap (obj.Call<AndroidJavaObject> ("get", 2)).strForKey ("productId"), false);
 		}
 
 		private Hashtable toHashMap(AndroidJavaObject map)
 		{
 
 			Hashtable hashtable =new Hashtable();
-
+			hashtable ["productId"] = map.Call<string> ("get", "productId");
 			return hashtable;
 		}
 

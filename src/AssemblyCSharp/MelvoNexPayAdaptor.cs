@@ -17,21 +17,30 @@ namespace AssemblyCSharp
 		}
 
 		public void startPayStage(StageInfo stageInfo){
+			startPayStageWithDict (stageInfo, new Dictionary<string,string> ());
 		}
 
 		public void startPayStageWithDict(StageInfo stageInfo , Dictionary<string,string> dict){
+			dict [payProductIdKey] = IapController.getProductId (stageInfo.stageId.ToString ());
+			androidPayHelper.pay (stageInfo.stageName, stageInfo.unlockRmb, dict);
 		}
 
 		public void startPaySkin(SkinInfo skinInfo){
+			startPaySkinWithDict (skinInfo, new Dictionary<string,string> ());
 		}
 
 		public void startPaySkinWithDict(SkinInfo skinInfo , Dictionary<string,string> dict){
+			dict [payProductIdKey] = IapController.getProductId (skinInfo.skinId.ToString ());
+			androidPayHelper.pay (skinInfo.skinName, skinInfo.unlockRmb, dict);
 		}
 
 		public void startPayCoin(int iapCoinId){
+			startPayCoinWithDict (iapCoinId, new Dictionary<string,string> ());
 		}
 
 		public void startPayCoinWithDict(int iapCoinId , Dictionary<string,string> dict){
+			dict [payProductIdKey] = IapController.getProductId (iapCoinId.ToString ());
+			androidPayHelper.pay (IapCoinManager.sharedManager ().getName (iapCoinId), IapCoinManager.sharedManager ().getRmb (iapCoinId), dict);
 		}
 
 		public static MelvoNexPayAdaptor sharedAdaptor(){
