@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -27,6 +28,22 @@ public abstract class GameTest
     protected static List<string> Show() => GameHost.Show();
 
     protected static bool Shows(string line) => Show().Contains(line);
+
+    // Runs the host as a separate program on this test's data folder, as a player restarting the game.
+    protected string RunHost(string commands)
+    {
+        var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
+        { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        psi.Environment["PERSISTENT_DATA_PATH"] = dataPath;
+        using var p = Process.Start(psi);
+        p.StandardInput.Write(commands);
+        p.StandardInput.Close();
+        p.ErrorDataReceived += (s, e) => { };
+        p.BeginErrorReadLine();
+        string output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        return output;
+    }
 
     protected static string Label(string name) =>
         Show().FirstOrDefault(l => l.StartsWith("label " + name + ": "))?.Substring(name.Length + 8);

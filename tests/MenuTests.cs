@@ -10,5 +10,6 @@ public class MenuTests : GameTest
             Assert.Contains("button " + btn, screen);
         Assert.Equal("0", Label("coinLabel"));
         Assert.Equal("no nosuchthing", Run("click nosuchthing"));
+        Assert.Contains("button startGameBtn", RunHost("show\n"));
     }
 }
