@@ -125,6 +125,7 @@ public class SkinSceneController : MonoBehaviour {
 		// This line is reached only for unlocked skins. The menu model is reloaded before leaving
 		// so the new skin is already shown.
 		UserData.current.skinInUse = detailItem.info.skinId;
+		UserData.current.saveIntoFile ();
 		MenuSceneController.current.reloadCharacterModel ();
 		Director.popScene ("SkinScene");
 	}
