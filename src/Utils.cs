@@ -116,7 +116,8 @@ public static class Utils
 			var table = new Hashtable();
 			for(var j=0; j < header.Length && j < fld.Length; j++ ){
 				string val = fld[j];
-				val = val.TrimStart(TRIM_CHARS).TrimEnd(TRIM_CHARS);
+				// Only the enclosing quotes go, so an escaped quote at either end of the cell stays.
+				if (val.Length > 1 && val[0] == '"' && val[val.Length - 1] == '"') val = val.Substring(1, val.Length - 2);
 				// Turns the two-character sequence backslash-n into a real newline, so cells can
 				// hold line breaks.
 				val = val.Replace("\\n", "\n");
