@@ -78,7 +78,7 @@ public static class GameHost
 			var bar = go.GetComponent<UIProgressBar>();
 			if (bar != null) lines.Add("bar " + n + ": " + bar.value.ToString("0.00", inv));
 			if (go.GetComponent<Character>() != null || go.GetComponent<Enemy>() != null || go.GetComponent<Supply>() != null
-				|| go.GetComponent<Generator>() != null || go.GetComponent<VictoryPoint>() != null)
+				|| go.GetComponent<Generator>() != null || go.GetComponent<VictoryPoint>() != null || go.GetComponent<EdgeIndicator>() != null)
 			{
 				var p = go.transform.position;
 				lines.Add(string.Format(inv, "object {0} at {1:0.0} {2:0.0} {3:0.0}", n, p.x, p.y, p.z));
@@ -119,7 +119,7 @@ public static class GameHost
 		return null;
 	}
 
-	// Active objects, depth first in hierarchy order.
+	// Active objects not scaled to nothing, depth first in hierarchy order.
 	static IEnumerable<GameObject> Walk()
 	{
 		var stack = new Stack<Transform>();
@@ -128,7 +128,7 @@ public static class GameHost
 		while (stack.Count > 0)
 		{
 			var t = stack.Pop();
-			if (t == null || !t.gameObject.activeSelf) continue;
+			if (t == null || !t.gameObject.activeSelf || t.localScale == Vector3.zero) continue;
 			yield return t.gameObject;
 			for (int i = t.childCount - 1; i >= 0; i--) stack.Push(t.GetChild(i));
 		}

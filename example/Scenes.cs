@@ -177,6 +177,7 @@ public static class Scenes
 		Put(c, "hpBar", hud);
 		Put(c, "timeLabel", hud);
 		Put(c, "scoreLabel", hud);
+		c.scoreLabel.text = "0";
 		var combo = Put(c, "comboNode", hud);
 		combo.AddComponent<TweenScale>().enabled = false;
 		Put(c, "comboLabel", combo);

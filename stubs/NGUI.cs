@@ -90,20 +90,24 @@ public class UICamera : MonoBehaviour
 	public static bool Press(GameObject go, bool pressed)
 	{
 		if (ignoreAllEvents || go == null) return false;
-		if (pressed || currentTouch == null) currentTouch = new MouseOrTouch();
+		var held = Held(go);
+		currentTouch = pressed ? new MouseOrTouch() : held ?? currentTouch ?? new MouseOrTouch();
+		touches.Remove(held);
 		currentTouch.pressed = pressed ? go : null;
+		if (pressed) touches.Add(currentTouch);
 		return Send(go, "OnPress", pressed);
 	}
 
 	public static bool Touch(GameObject go, Vector2 screenPos)
 	{
 		if (ignoreAllEvents || go == null) return false;
-		if (currentTouch != null && currentTouch.pressed == go)
+		var held = Held(go);
+		if (held != null)
 		{
-			currentTouch.pos = screenPos;
+			held.pos = screenPos;
 			return true;
 		}
-		currentTouch = new MouseOrTouch { pos = screenPos, pressed = go };
+		touches.Add(currentTouch = new MouseOrTouch { pos = screenPos, pressed = go });
 		Send(go, "OnPress", true);
 		return Send(go, "OnDragStart");
 	}
@@ -114,6 +118,15 @@ public class UICamera : MonoBehaviour
 		var cam = mainCamera;
 		if (cam == null) return false;
 		return Physics.Raycast(cam.ScreenPointToRay(screenPos), out lastHit, float.PositiveInfinity, 1 << LayerMask.NameToLayer("UI"));
+	}
+
+	// Each finger held down, so that releasing one object ends the touch that pressed it.
+	static readonly List<MouseOrTouch> touches = new List<MouseOrTouch>();
+
+	static MouseOrTouch Held(GameObject go)
+	{
+		touches.RemoveAll(t => t.pressed == null);
+		return touches.Find(t => t.pressed == go);
 	}
 }
 

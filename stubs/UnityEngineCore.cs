@@ -886,5 +886,8 @@ namespace UnityEngine
 				break;
 			}
 		}
+
+		// The enabled cameras of live, active objects (Camera.main asks each frame; a tree walk is slow).
+		internal static IEnumerable<Camera> Cameras() => all.OfType<Camera>().Where(c => c.on && !c.dead);
 	}
 }

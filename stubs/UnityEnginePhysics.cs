@@ -22,7 +22,12 @@ namespace UnityEngine
 
 	public class CharacterController : Collider
 	{
-		public void Move(Vector3 motion) { transform.position += motion; }
+		// The ground is the plane y = 0: a move never takes the controller below it.
+		public void Move(Vector3 motion)
+		{
+			var p = transform.position + motion;
+			transform.position = new Vector3(p.x, Math.Max(p.y, 0), p.z);
+		}
 	}
 
 	public struct RaycastHit
@@ -122,7 +127,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				var l = Engine.Live().SelectMany(g => g.comps.OfType<Camera>()).Where(c => c.enabled).ToList();
+				var l = Engine.Cameras().ToList();
 				return l.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? l.FirstOrDefault();
 			}
 		}

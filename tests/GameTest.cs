@@ -15,6 +15,7 @@ public abstract class GameTest
 
     protected GameTest()
     {
+        Engine.Reset(); // the last test's objects save on destroy into its own folder, not this one
         dataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
