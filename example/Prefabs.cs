@@ -52,7 +52,7 @@ public static class Prefabs
 		var enemy = PrefabObj("Prefab/Enemy", EnemyLayer);
 		enemy.AddComponent<UnityEngine.AI.NavMeshAgent>();
 		Sphere(enemy, 0.6f, false, 1);
-		Obj("EnemyModel", enemy).AddComponent<EnemyModel>();
+		Obj("EnemyModel", enemy).AddComponent<EnemyModel>().gameObject.AddComponent<SkinnedMeshRenderer>();
 		Obj("Body", enemy, 0, 1, 0);
 		Obj("Head", enemy, 0, 2, 0);
 		Obj("FirePoint", enemy, 0, 1, 0.5f);

@@ -59,7 +59,10 @@ public static class Scenes
 	{
 		var env = Obj("Environment");
 		env.layer = Environment;
-		Obj("Ground", env);
+		// The ground's collider: a sphere so large that its top is the flat ground at y 0.
+		var ground = Obj("Ground", env).AddComponent<SphereCollider>();
+		ground.radius = 1000;
+		ground.center = new Vector3(0, -1000, 0);
 		return env;
 	}
 
