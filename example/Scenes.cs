@@ -19,7 +19,7 @@ public static class Scenes
 		Engine.RegisterScene("SupplyScene", Supply);
 		Engine.RegisterScene("IapCoinScene", IapCoin);
 		Engine.RegisterScene("SettingScene", Setting);
-		Engine.RegisterScene("Stage_10000", () => Stage(false));
+		Engine.RegisterScene("Stage_10000", () => Stage(false, true));
 		Engine.RegisterScene("Stage_10001", () => Stage(false));
 		foreach (int id in NormalStages)
 			for (int v = 1; v <= 4; v++)
@@ -223,21 +223,21 @@ public static class Scenes
 	}
 
 	// A stage: ground, enemy points, generator points, the exit and its door; night marker.
-	static void Stage(bool night)
+	static void Stage(bool night, bool tutorial = false)
 	{
 		Ground();
-		foreach (var p in new[] { new Vector3(20, 0, 20), new Vector3(-20, 0, 15) })
+		foreach (var p in tutorial ? new[] { new Vector3(20, 0, 20) } : new[] { new Vector3(20, 0, 20), new Vector3(-20, 0, 15) })
 		{
 			var ep = Obj("EnemyPoint", null, p.x, p.y, p.z);
 			ep.tag = "EnemyPoint";
 			var e = ep.AddComponent<EnemyPoint>();
 			e.firstDelay = 8;
-			e.intervalMin = 15;
-			e.intervalMax = 20;
+			e.intervalMin = tutorial ? 25 : 15;
+			e.intervalMax = tutorial ? 30 : 20;
 			e.spawnCntMin = 1;
-			e.spawnCntMax = 2;
+			e.spawnCntMax = tutorial ? 1 : 2;
 			e.wideX = e.wideZ = 3;
-			e.enemyTypes = new List<int> { 1, 2, 3 };
+			e.enemyTypes = tutorial ? new List<int> { 1 } : new List<int> { 1, 2, 3 };
 		}
 		foreach (var p in new[] { new Vector3(8, 0, 4), new Vector3(-8, 0, -4), new Vector3(0, 0, 12), new Vector3(12, 0, -10) })
 			Obj("Generator", null, p.x, p.y, p.z).tag = "Generator";

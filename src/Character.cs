@@ -9,6 +9,7 @@ public class Character : Player {
 	public int hpMax;
 	public float walkSpeed;
 	public float runSpeed;
+	public int agility;
 	public int luck;
 	public int mechanic;
 	public bool isMoving;
@@ -39,6 +40,7 @@ public class Character : Player {
 		hpMax = skin.getHpMax(data.skinInUse);
 		walkSpeed = skin.getWalkSpeed(data.skinInUse);
 		runSpeed = skin.getRunSpeed(data.skinInUse);
+		agility = skin.getAgility(data.skinInUse);
 		luck = skin.getLuck(data.skinInUse);
 		mechanic = skin.getMechanic(data.skinInUse);
 
@@ -49,6 +51,7 @@ public class Character : Player {
 			hpMax += em.getHp(id);
 			walkSpeed += em.getSpeed(id);
 			runSpeed += em.getSpeed(id);
+			agility += em.getAgility(id);
 			luck += em.getLuck(id);
 			mechanic += em.getMechanic(id);
 		}

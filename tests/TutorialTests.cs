@@ -27,7 +27,6 @@ public class TutorialTests : GameTest
         Ok("JoyStick");
         Run("wait 9");
         Assert.DoesNotContain(Show(), l => l.StartsWith("object Enemy") || l.StartsWith("object Supply"));
-        InPlay.Tough();
         var gens = InPlay.All("Generator").OrderBy(g => g.magnitude).ToList();
         InPlay.WalkTo(gens[0], 0);
         Ok("Generator");
