@@ -7,7 +7,7 @@ using BehaviorDesigner.Runtime.Tasks;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {
-	public enum TaskStatus { Inactive, Failure, Success, Running }
+	public enum TaskStatus { Failure, Success, Running }
 
 	[System.AttributeUsage(System.AttributeTargets.Class)]
 	public class TaskCategoryAttribute : System.Attribute

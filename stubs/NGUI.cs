@@ -218,9 +218,6 @@ public class UIToggle : MonoBehaviour
 // Lays active children out in sibling order, cellWidth/cellHeight apart (x right, y down).
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -237,9 +234,7 @@ public class UIGrid : MonoBehaviour
 			var t = transform.GetChild(i);
 			if (!t.gameObject.activeSelf) continue;
 			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
+			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
 			if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
 		}
 	}
@@ -252,7 +247,6 @@ public class UICenterOnChild : MonoBehaviour
 
 	public float springStrength = 8f;
 	public OnCenterCallback onCenter;
-	public GameObject centeredObject;
 
 	Vector3 Origin() { return transform.parent != null ? transform.parent.position : Vector3.zero; }
 
@@ -262,8 +256,7 @@ public class UICenterOnChild : MonoBehaviour
 		Vector3 offset = target.position - Origin();
 		offset.z = 0f;
 		transform.position -= offset;
-		centeredObject = target.gameObject;
-		if (onCenter != null) onCenter(centeredObject);
+		if (onCenter != null) onCenter(target.gameObject);
 	}
 
 	public void Recenter()
@@ -336,8 +329,6 @@ public static class Localization
 	static Dictionary<string, string[]> mDict = new Dictionary<string, string[]>();
 	static string[] mLanguages = new string[0];
 	static string mLanguage = "English";
-
-	public static string[] knownLanguages { get { Load(); return mLanguages; } }
 
 	public static string language
 	{

@@ -33,7 +33,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void PlayForward() { Play(1f); }
-	public void PlayReverse() { Play(-1f); }
 
 	void Play(float direction)
 	{

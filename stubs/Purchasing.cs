@@ -4,10 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum ProductType { Consumable, NonConsumable }
+	public enum InitializationFailureReason { NoProductsAvailable }
+	public enum PurchaseFailureReason { ProductUnavailable, UserCancelled }
+	public enum PurchaseProcessingResult { Complete }
 
 	public interface IStoreListener
 	{
@@ -38,7 +38,6 @@ namespace UnityEngine.Purchasing
 	public class ProductDefinition
 	{
 		public string id { get; internal set; }
-		public ProductType type { get; internal set; }
 	}
 
 	public class ProductMetadata
@@ -56,7 +55,6 @@ namespace UnityEngine.Purchasing
 	public class ProductCollection
 	{
 		internal readonly List<Product> list = new List<Product>();
-		public Product[] all { get { return list.ToArray(); } }
 		public Product WithID(string id) { return list.Find(p => p.definition.id == id); }
 	}
 
@@ -84,7 +82,7 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.Add(new ProductDefinition { id = id, type = type });
+			products.Add(new ProductDefinition { id = id });
 			return this;
 		}
 	}

@@ -19,7 +19,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool dead;
 		[NonSerialized] string nm;
 		public virtual string name { get => nm; set => nm = value; }
-		public int GetInstanceID() => id;
 		static bool Null(Object o) => o is null || o.dead;
 		public static bool operator ==(Object a, Object b) => Null(a) || Null(b) ? Null(a) && Null(b) : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
@@ -46,7 +45,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 		public Transform transform { get; }
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 		internal GameObject(string name, bool asset)
 		{
@@ -64,7 +62,6 @@ namespace UnityEngine
 			act = v;
 			Engine.SyncTree(this);
 		}
-		public bool CompareTag(string t) => tag == t;
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type t)
 		{
@@ -77,7 +74,6 @@ namespace UnityEngine
 			foreach (var c in comps) if (c is T t) return t;
 			return default;
 		}
-		public Component GetComponent(Type t) => comps.FirstOrDefault(t.IsInstanceOfType);
 		public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
@@ -104,7 +100,6 @@ namespace UnityEngine
 					foreach (var c in t.gameObject.comps) if (c is T r) return r;
 			return default;
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!activeInHierarchy) return;
@@ -129,16 +124,11 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
-		public string tag { get => go.tag; set => go.tag = value; }
 		public bool CompareTag(string t) => go.tag == t;
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type t) => go.GetComponent(t);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
 	}
 
 	public class Transform : Component, IEnumerable
@@ -203,7 +193,6 @@ namespace UnityEngine
 			var p = Quaternion.Inverse(localRotation) * ((par == null ? w : par.InverseTransformPoint(w)) - localPosition);
 			return new Vector3(Div(p.x, localScale.x), Div(p.y, localScale.y), Div(p.z, localScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
 		public Vector3 right => rotation * Vector3.right;
@@ -233,7 +222,6 @@ namespace UnityEngine
 			get => en;
 			set { if (en != value) { en = value; Engine.Sync(this); } }
 		}
-		public bool isActiveAndEnabled => on;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -259,12 +247,6 @@ namespace UnityEngine
 	{
 		internal float t;
 		public WaitForSeconds(float seconds) { t = seconds; }
-	}
-
-	public sealed class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal float t;
-		public WaitForSecondsRealtime(float seconds) { t = seconds; }
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
@@ -296,7 +278,6 @@ namespace UnityEngine
 	{
 		internal Action run;
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
 		public bool allowSceneActivation = true;
 	}
 
@@ -307,22 +288,16 @@ namespace UnityEngine
 		public static float timeScale = 1;
 		public static int frameCount { get; internal set; }
 		public static float time => (float)Engine.time;
-		public static float unscaledTime => (float)Engine.utime;
-		public static float realtimeSinceStartup => (float)Engine.utime;
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1
+		Return = 13, Escape = 27, Space = 32, UpArrow = 273, DownArrow, RightArrow, LeftArrow
 	}
 
 	public struct Touch
 	{
 		public Vector2 position;
-		public int fingerId;
 	}
 
 	public static class Input
@@ -330,7 +305,6 @@ namespace UnityEngine
 		static HashSet<KeyCode> down = new HashSet<KeyCode>(), next = new HashSet<KeyCode>();
 		public static Vector3 mousePosition;
 		public static Touch[] touches = new Touch[0];
-		public static int touchCount => touches.Length;
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 		internal static void Press(KeyCode k) => next.Add(k);
 		internal static void Frame() { down = next; next = new HashSet<KeyCode>(); }
@@ -347,19 +321,18 @@ namespace UnityEngine
 		static readonly object gate = new object();
 		static void W(string s) { lock (gate) Console.Error.WriteLine(s); }
 		public static void Log(object message) => W(message?.ToString() ?? "Null");
-		public static void LogWarning(object message) => W("Warning: " + message);
 		public static void LogError(object message) => W("Error: " + message);
 		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 		public static void LogException(Exception e) => W(e.GetType().FullName + ": " + e.Message + "\n" +
 			string.Join("\n", (e.StackTrace ?? "").Split('\n').Where(l => !l.Contains("System.Reflection.") && !l.Contains("InvokeStub_"))));
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
 	public enum SystemLanguage
 	{
 		Chinese = 6, English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Korean = 23,
-		Portuguese = 28, Russian = 30, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
+		Portuguese = 28, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41
 	}
 
 	public static class Application
@@ -406,13 +379,7 @@ namespace UnityEngine
 		}
 		static T Get<T>(string k, T def) => D.TryGetValue(k, out var v) && v is T t ? t : def;
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-		public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
-		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
 		public static void SetInt(string key, int value) => D[key] = value;
-		public static void SetFloat(string key, float value) => D[key] = value;
-		public static void SetString(string key, string value) => D[key] = value;
-		public static bool HasKey(string key) => D.ContainsKey(key);
-		public static void DeleteKey(string key) => D.Remove(key);
 		public static void Save()
 		{
 			if (d == null) return;
@@ -425,7 +392,6 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
 		public static Object Load(string path)
 		{
 			if (Engine.assets.TryGetValue(path, out var a) || cache.TryGetValue(path, out a)) return a;
@@ -443,8 +409,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -855,7 +820,6 @@ namespace UnityEngine
 			switch (c.wait)
 			{
 				case WaitForSeconds _: return time + 1e-5 >= c.until;
-				case WaitForSecondsRealtime _: return utime + 1e-5 >= c.until;
 				case Coroutine o: return o.done;
 				case AsyncOperation a: return a.isDone;
 				default: return true;
@@ -882,7 +846,6 @@ namespace UnityEngine
 				c.wait = y;
 				c.frame = Time.frameCount;
 				if (y is WaitForSeconds w) c.until = time + w.t;
-				else if (y is WaitForSecondsRealtime r) c.until = utime + r.t;
 				break;
 			}
 		}

@@ -88,7 +88,6 @@ namespace UnityEngine
 		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(string name, byte[] bytes) { this.name = name; data = bytes; }
 		public string text => new StreamReader(new MemoryStream(data), Encoding.UTF8).ReadToEnd();
-		public byte[] bytes => data;
 	}
 
 	public class AudioClip : Object
@@ -116,9 +115,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		[NonSerialized] string state;
-		public string currentState => state;
-		public void Play(string stateName) { state = stateName; }
+		public void Play(string stateName) { }
 	}
 
 	public class Material : Object
@@ -126,14 +123,11 @@ namespace UnityEngine
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public Material() { }
 		public Material(Material source) { colors = new Dictionary<string, Color>(source.colors); }
-		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public void SetColor(string name, Color value) { colors[name] = value; }
-		public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : Color.white;
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material sharedMaterial;
 		[NonSerialized] Material mat;
 		public Material material
@@ -148,12 +142,10 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		public Vector3[] positions = new Vector3[0];
-		public Color startColor = Color.white, endColor = Color.white;
-		public float startWidth = 1, endWidth = 1;
 		public int numPositions { get => positions.Length; set => Array.Resize(ref positions, value); }
 		public void SetPosition(int index, Vector3 position) { if (index >= 0 && index < positions.Length) positions[index] = position; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		public void SetColors(Color start, Color end) { }
+		public void SetWidth(float start, float end) { }
 	}
 
 	public static class Caching

@@ -32,17 +32,13 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider?.transform;
 	}
 
 	public struct LayerMask
 	{
-		public int value;
-		public static implicit operator int(LayerMask m) => m.value;
-		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 		public static int NameToLayer(string layerName)
 		{
 			switch (layerName)
@@ -80,7 +76,7 @@ namespace UnityEngine
 				if (t < 0 || t > maxDistance || (found && t >= hitInfo.distance)) continue;
 				found = true;
 				var p = ray.origin + d * t;
-				hitInfo = new RaycastHit { point = p, normal = (p - center).normalized, distance = t, collider = c };
+				hitInfo = new RaycastHit { point = p, distance = t, collider = c };
 			}
 			return found;
 		}
@@ -119,7 +115,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
+		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f;
 		public bool orthographic;
 		public float aspect => (float)Screen.width / Screen.height;
 
@@ -140,12 +136,6 @@ namespace UnityEngine
 			var d = Quaternion.Inverse(transform.rotation) * (p - transform.position);
 			float h = Half(d.z);
 			return new Vector3(0.5f + d.x / (2 * h * aspect), 0.5f + d.y / (2 * h), d.z);
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			var v = WorldToViewportPoint(p);
-			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 s)
@@ -172,8 +162,6 @@ namespace UnityEngine.AI
 		[NonSerialized] bool path;
 		[NonSerialized] Vector3 dest;
 		public bool hasPath => path;
-		public Vector3 destination { get => dest; set => SetDestination(value); }
-		public float remainingDistance => path ? Flat(dest - transform.position).magnitude : 0;
 		public bool SetDestination(Vector3 target) { dest = target; path = true; return true; }
 		public void Stop() { isStopped = true; }
 		public void Resume() { isStopped = false; }

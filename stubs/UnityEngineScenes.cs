@@ -48,12 +48,10 @@ namespace UnityEngine
 				var op = l[i];
 				if (!op.allowSceneActivation)
 				{
-					op.progress = 0.9f;
 					ops.InsertRange(0, l.Skip(i));
 					break;
 				}
 				op.run();
-				op.progress = 1;
 				op.isDone = true;
 			}
 		}
@@ -95,9 +93,7 @@ namespace UnityEngine.SceneManagement
 	{
 		internal SceneData d;
 		internal Scene(SceneData d) { this.d = d; }
-		public string name => d?.name;
 		public bool isLoaded => d != null && d.loaded;
-		public bool IsValid() => d != null;
 	}
 
 	public static class SceneManager
@@ -111,7 +107,6 @@ namespace UnityEngine.SceneManagement
 			if (s == null) Debug.LogError("Scene to unload is invalid: " + sceneName);
 			else Engine.Unload(s);
 		});
-		public static Scene GetActiveScene() => new Scene(Engine.Active);
 		public static Scene GetSceneByName(string name) => new Scene(Engine.scenes.FirstOrDefault(s => s.name == name));
 		public static bool SetActiveScene(Scene scene)
 		{
