@@ -7,16 +7,6 @@ public class EndOfRunTests : GameTest
 {
     static MainSceneController Ctrl => MainSceneController.current;
 
-    // Past the tutorial, the first stage at its offered level is played from StageScene.
-    static void Play()
-    {
-        Guider.current.flag.completeGuide = true;
-        Run("click startGameBtn");
-        Run("wait 0.5");
-        Run("click selectBtn");
-        Run("wait 3");
-    }
-
     // An enemy blow that takes the hp left.
     static void Die()
     {
@@ -37,7 +27,7 @@ public class EndOfRunTests : GameTest
     [Fact]
     public void DeathReviveAndSecondDeath()
     {
-        Play();
+        StartStage();
         Die();
         var screen = Show();
         Assert.Contains("label killLabel: 0", screen);
@@ -75,7 +65,7 @@ public class EndOfRunTests : GameTest
     [Fact]
     public void RetryStartsAgainAndEveryFourthEndAsksForAnInterstitial()
     {
-        Play();
+        StartStage();
         for (int run = 1; run <= 4; run++)
         {
             Run("wait 1.5");
@@ -98,8 +88,8 @@ public class EndOfRunTests : GameTest
         stage.highLevel = 2;
         stage.getChallengeInfo(2).completeLv = 1;
         stage.getChallengeInfo(3).completeLv = 3;
-        Play();
-        Run("wait 4"); // past 5 s of play the screenshot is taken
+        StartStage();
+        Run("wait 5"); // past 5 s of play the screenshot is taken
         Ctrl.highCombo = 30;
         EnterDoor();
         Run("wait 1");
@@ -134,9 +124,7 @@ public class EndOfRunTests : GameTest
     public void CoinStageHidesRetryAndPaysHalfTheKills()
     {
         UserData.current.medal = 10;
-        Guider.current.flag.completeGuide = true;
-        Run("click startGameBtn");
-        Run("wait 0.5");
+        OpenStages();
         Run("click challengeNode");
         Run("click coinStageBtn");
         Run("wait 3");

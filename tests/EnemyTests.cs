@@ -10,12 +10,8 @@ public static class Play
     // Props are given before the run; quiet stops the enemy points and the supply rabbit.
     public static MainSceneController Start(bool quiet = true, int props = 1)
     {
-        Guider.current.flag.completeGuide = true;
         foreach (var p in UserData.current.inventoryList) p.cnt = props;
-        GameHost.Run("click startGameBtn");
-        GameHost.Run("wait 1");
-        GameHost.Run("click selectBtn");
-        while (C == null || !C.isGaming) GameHost.Run("wait 0.1");
+        GameTest.StartStage();
         if (quiet)
         {
             foreach (var p in C.enemyPoints) p.stopSpawn();

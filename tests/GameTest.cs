@@ -46,6 +46,23 @@ public abstract class GameTest
         return output;
     }
 
+    // A player past the tutorial opens StageScene from the menu.
+    public static void OpenStages()
+    {
+        Guider.current.flag.completeGuide = true;
+        Run("click startGameBtn");
+        Run("wait 1");
+    }
+
+    // ...and starts the centred stage at its offered level; returns once play has begun.
+    public static MainSceneController StartStage()
+    {
+        OpenStages();
+        Run("click selectBtn");
+        while (MainSceneController.current == null || !MainSceneController.current.isGaming) Run("wait 0.1");
+        return MainSceneController.current;
+    }
+
     protected static string Label(string name) =>
         Show().FirstOrDefault(l => l.StartsWith("label " + name + ": "))?.Substring(name.Length + 8);
 }

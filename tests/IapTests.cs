@@ -47,9 +47,7 @@ public class IapTests : GameTest, IDisposable
     public void UnlocksAStageThroughTheStoreOnIPhone()
     {
         Application.platform = RuntimePlatform.IPhonePlayer;
-        Guider.current.flag.completeGuide = true;
-        Run("click startGameBtn");
-        Run("wait 1");
+        OpenStages();
         Run("center Frozen Harbor");
         Run("click iapUnlockBtn");
         Assert.Equal("purchase failed, iap not initialized", Label("OSD"));

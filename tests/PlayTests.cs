@@ -11,10 +11,8 @@ public class PlayTests : GameTest
     // A player past the tutorial picks the first stage at this level in StageScene.
     static MainSceneController StartStage(int level)
     {
-        Guider.current.flag.completeGuide = true;
         UserData.current.stageList[0].highLevel = level - 1;
-        Run("click startGameBtn");
-        Run("wait 1");
+        OpenStages();
         Run("click selectBtn");
         return MainSceneController.current;
     }

@@ -5,14 +5,6 @@ using Xunit;
 
 public class StageTests : GameTest
 {
-    // A player past the tutorial opens StageScene from the menu.
-    static void OpenStages()
-    {
-        Guider.current.flag.completeGuide = true;
-        Run("click startGameBtn");
-        Run("wait 1");
-    }
-
     static bool[] Markers() =>
         Object.FindObjectOfType<StageSceneController>().challengeNode.GetComponentsInChildren<ChallengeItem>()
             .Select(c => c.completeSp.enabled).ToArray();
