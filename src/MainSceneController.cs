@@ -255,6 +255,7 @@ public class MainSceneController : MonoBehaviour
   public void prepareNewGame()
   {
     this.score = 0;
+    this.scoreLabel.text = this.score.ToString();
     this.gameTime = 0;
     this.totalKill = 0;
     this.damageTaken = 0;

@@ -460,6 +460,8 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			time += Time.deltaTime;
 			utime += dt;
+			// What input destroyed between frames is gone before this frame runs, as in Unity.
+			Sweep();
 			Input.Frame();
 			RunOps();
 			for (bool again = true; again;)
@@ -481,15 +483,20 @@ namespace UnityEngine
 			foreach (var c in cos.ToArray()) if (!c.done && c.wait is WaitForEndOfFrame) Advance(c);
 			for (int i = timed.Count - 1; i >= 0; i--)
 				if (timed[i].t <= time + 1e-5) { doomed.Add(timed[i].o); timed.RemoveAt(i); }
+			Sweep();
+			all.RemoveAll(b => b.dead);
+			cos.RemoveAll(c => c.done);
+			Physics.all.RemoveAll(c => c.dead);
+		}
+
+		static void Sweep()
+		{
 			while (doomed.Count > 0)
 			{
 				var l = doomed.ToList();
 				doomed.Clear();
 				foreach (var o in l) Kill(o);
 			}
-			all.RemoveAll(b => b.dead);
-			cos.RemoveAll(c => c.done);
-			Physics.all.RemoveAll(c => c.dead);
 		}
 
 		static void Each(string msg)

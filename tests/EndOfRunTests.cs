@@ -69,15 +69,21 @@ public class EndOfRunTests : GameTest
         for (int run = 1; run <= 4; run++)
         {
             Run("wait 1.5");
+            Ctrl.addScore(30);
             Die();
             Assert.Equal(run == 4 ? 1 : 0, Interstitials);
             Run("click retryBtn");
             Assert.DoesNotContain("button retryBtn", Show());
             Assert.Equal("00:00", Label("timeLabel"));
+            Assert.Equal("0", Label("scoreLabel"));
+            Assert.Equal(3, InPlay.All("Generator").Count);
             Assert.Equal(Ctrl.character.hpMax, Ctrl.character.hp);
             Assert.Equal(kGameStatus.ongoing, Ctrl.stageStatus);
         }
         Assert.Equal(1, Time.timeScale);
+        EnterDoor();
+        Run("wait 0.5");
+        Assert.Contains("button nextBtn", Show());
     }
 
     [Fact]
