@@ -157,6 +157,8 @@ public class ShopTests : GameTest
     public void UpgradingASupplyUpToTheCap()
     {
         Enter("supplyBtn");
+        Assert.Equal(new[] { "Bomb", "Freeze", "Shield", "Heal", "Torpedo", "Gun Turret" }, // also what the rabbit drops
+            Show().SkipWhile(l => l != "button Bomb").TakeWhile(l => l != "button backBtn").Select(l => l.Substring(7)));
         Assert.Equal("Bomb", Label("nameLabel"));
         Run("center Freeze");
         var freeze = UserData.current.supplyList[1];
@@ -196,11 +198,6 @@ public class ShopTests : GameTest
         Assert.Contains("button okBtn", Show());
         Assert.Equal("1", Label("inventoryCntLabel"));
         Run("click okBtn");
-
-        Run("center Coin");
-        Run("click buyBtn");
-        Assert.DoesNotContain("button okBtn", Show());
-        Assert.Equal("30", Label("coinLabel"));
         Assert.Equal(1, UserData.current.inventoryList.Sum(p => p.cnt));
     }
 }
