@@ -13,7 +13,7 @@ public class ImageLoader : MonoBehaviour
 
 	public void startLoading (string urlStr, Action<WWW> completion, Action downfail, bool isJpg)
 	{
-		string localFilePath = CommonInfo.imageCachePath () + urlStr.GetHashCode ();
+		string localFilePath = CommonInfo.imageCachePath () + Utils.md5Encrypt (urlStr);
 		
 		bool isFileExist = File.Exists (localFilePath);
 		
@@ -29,7 +29,7 @@ public class ImageLoader : MonoBehaviour
 	{
 		WWW w = new WWW (urlStr);
 		yield return w;
-		string localFilePath = CommonInfo.imageCachePath () + urlStr.GetHashCode ();
+		string localFilePath = CommonInfo.imageCachePath () + Utils.md5Encrypt (urlStr);
 		if (w.isDone && string.IsNullOrEmpty(w.error)) {
 				
 			byte[] bytes;
@@ -50,7 +50,7 @@ public class ImageLoader : MonoBehaviour
 
 	public IEnumerator loadLocalImage (string urlStr, Action<WWW> completion, Action fail)
 	{
-		string localFilePath = CommonInfo.imageCachePath () + urlStr.GetHashCode ();
+		string localFilePath = CommonInfo.imageCachePath () + Utils.md5Encrypt (urlStr);
 		string urlString = "file:///" + localFilePath;
 		WWW www = new WWW (urlString);
 		yield return www;
@@ -65,7 +65,7 @@ public class ImageLoader : MonoBehaviour
 	
 	public void saveImageToLocal (Texture2D texture, string name)
 	{
-		string localFilePath = CommonInfo.imageCachePath () + name.GetHashCode ();
+		string localFilePath = CommonInfo.imageCachePath () + Utils.md5Encrypt (name);
 
 		if (File.Exists (localFilePath)) {
 			File.Delete (localFilePath);	

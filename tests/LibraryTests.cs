@@ -5,6 +5,8 @@ using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -78,13 +80,19 @@ public class LibraryTests : GameTest
         Assert.Equal(Color.red, cached.texture.GetPixel(1, 1));
         Load("b.png", true);
         Assert.Equal(2, server.hits);
-        string cache = CommonInfo.imageCachePath();
-        Assert.Equal(0x89, File.ReadAllBytes(cache + (server.root + "a.png").GetHashCode())[0]);
-        Assert.Equal(0xFF, File.ReadAllBytes(cache + (server.root + "b.png").GetHashCode())[0]);
+        // Named by the address's MD5, so a file that an earlier start left is found again.
+        string Cached(string file) => CommonInfo.imageCachePath() + Convert.ToHexString(MD5.HashData(Encoding.ASCII.GetBytes(server.root + file)));
+        Assert.Equal(0x89, File.ReadAllBytes(Cached("a.png"))[0]);
+        Assert.Equal(0xFF, File.ReadAllBytes(Cached("b.png"))[0]);
+        File.WriteAllBytes(Cached("earlier.png"), img.EncodeToPNG());
+        int files = Directory.GetFiles(CommonInfo.imageCachePath()).Length;
+        Load("earlier.png", false);
+        Assert.Equal(2, server.hits);
+        Assert.Equal(files, Directory.GetFiles(CommonInfo.imageCachePath()).Length);
 
         loader.startLoading(server.root + "missing.png", w => { }, () => failed = true, false);
         Until(() => failed);
-        Assert.False(File.Exists(cache + (server.root + "missing.png").GetHashCode()));
+        Assert.False(File.Exists(Cached("missing.png")));
     }
 
     [Fact]
