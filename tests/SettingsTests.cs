@@ -65,3 +65,31 @@ public class SettingsTests : GameTest
         Assert.Equal("English", Localization.language);
     }
 }
+
+public class LanguageTextTests : GameTest
+{
+    [Fact]
+    public void EachLanguageShowsTheShopsInItsOwnTexts()
+    {
+        var titles = new[] { "My Equipment", "我的装备", "我的裝備", "My Equipment", "Mi equipo", "Meu equipamento",
+            "Mon équipement", "Meine Ausrüstung", "Il mio equipaggiamento", "マイ装備", "내 장비" }; // auto is the system's English
+        for (int i = 0; i < titles.Length; i++)
+        {
+            Run("click settingBtn");
+            Run("wait 0.5");
+            Run("click langBtn");
+            Run("click selectBtn " + (i + 1));
+            Run("click backBtn");
+            Run("wait 0.5");
+            Run("click equipmentBtn");
+            Run("wait 0.5");
+            Assert.Equal(titles[i], Label("myEquipmentLabel"));
+            Run("click backBtn");
+            Run("wait 0.5");
+        }
+        string french = RunHost("click settingBtn\nwait 0.5\nclick langBtn\nclick selectBtn 7\nclick backBtn\nwait 0.5\nquit\n")
+            + RunHost("click supplyBtn\nwait 0.5\nshow\n");
+        Assert.Contains("label nameLabel: Bombe", french);
+        Assert.Contains("label descriptionLabel: Fait exploser tous les ennemis proches.", french);
+    }
+}
