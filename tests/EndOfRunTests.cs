@@ -14,14 +14,6 @@ public class EndOfRunTests : GameTest
         Run("wait 0.1");
     }
 
-    // The door opens once the generators are repaired; the character then stands in it.
-    static void EnterDoor()
-    {
-        foreach (var g in Ctrl.generators) g.elapsed = g.duration;
-        Run("wait 0.5");
-        Ctrl.character.transform.position = Ctrl.vp.transform.position;
-    }
-
     static int Interstitials => AndroidActivity.calls.Count(c => c == "unityCallJava");
 
     [Fact]
@@ -81,7 +73,7 @@ public class EndOfRunTests : GameTest
             Assert.Equal(kGameStatus.ongoing, Ctrl.stageStatus);
         }
         Assert.Equal(1, Time.timeScale);
-        EnterDoor();
+        InPlay.EnterDoor();
         Run("wait 0.5");
         Assert.Contains("button nextBtn", Show());
     }
@@ -97,7 +89,7 @@ public class EndOfRunTests : GameTest
         StartStage();
         Run("wait 5"); // past 5 s of play the screenshot is taken
         Ctrl.highCombo = 30;
-        EnterDoor();
+        InPlay.EnterDoor();
         Run("wait 1");
         Assert.InRange(int.Parse(Label("comboLabel")), 1, 29);
         Run("wait 1.5");
@@ -142,7 +134,7 @@ public class EndOfRunTests : GameTest
         Run("click adReviveBtn");
 
         Ctrl.totalKill = 7;
-        EnterDoor();
+        InPlay.EnterDoor();
         Run("wait 2.5");
         Assert.Equal("7 kills, +3 coins", Label("coinBonusLabel"));
         Assert.Equal(3, UserData.current.coin);

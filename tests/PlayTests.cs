@@ -152,5 +152,14 @@ static class InPlay
         ch.hpMax = ch.hp = 100000;
     }
 
+    // The door opens once the generators are repaired; the character then stands in it.
+    public static void EnterDoor()
+    {
+        var c = MainSceneController.current;
+        foreach (var g in c.generators) g.elapsed = g.duration;
+        GameHost.Run("wait 0.5");
+        c.character.transform.position = c.vp.transform.position;
+    }
+
     public static string Panel() => Engine.Roots().Select(g => g.name).FirstOrDefault(n => n.StartsWith("GuidePanel_"));
 }

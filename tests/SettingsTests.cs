@@ -64,10 +64,7 @@ public class SettingsTests : GameTest
         GameHost.Boot(); // auto again, with the system's English
         Assert.Equal("English", Localization.language);
     }
-}
 
-public class LanguageTextTests : GameTest
-{
     [Fact]
     public void EachLanguageShowsTheShopsInItsOwnTexts()
     {

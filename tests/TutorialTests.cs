@@ -68,9 +68,7 @@ public class TutorialTests : GameTest
         Assert.Null(InPlay.Panel());
         Assert.False(Guider.current.flag.completeGuide);
         Assert.Equal(3, InPlay.All("Generator").Count); // the retried stage can still be won
-        foreach (var g in MainSceneController.current.generators) g.elapsed = g.duration;
-        Run("wait 0.5");
-        ch.transform.position = MainSceneController.current.vp.transform.position;
+        InPlay.EnterDoor();
         Run("wait 0.5");
         Assert.Contains("button nextBtn", Show());
         Assert.True(Guider.current.flag.completeGuide);
