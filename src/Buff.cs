@@ -69,10 +69,10 @@ public class Buff : MonoBehaviour {
 		{
 			elapsedTime += Time.deltaTime;
 			hotElapsedTime += Time.deltaTime;
-			// Heal period only advances the timer; subtracting keeps leftover time so ticks do not
-			// drift.
+			// Heals once a period; subtracting keeps leftover time so ticks do not drift.
 			if(hotHeal > 0 && hotCycle > 0 && hotElapsedTime >= hotCycle)
 			{
+				(target as Character)?.heal(hotHeal);
 				hotElapsedTime -= hotCycle;
 			}
 			

@@ -50,13 +50,13 @@ public class BundleLoader : MonoBehaviour {
             Debug.Log("assetbundle loading progress: " + currentProgress);
             yield return 1;
         }
-        bundles[type] = www.assetBundle;
         if (www == null) {
             Debug.Log("asset bundle not found, response = null");
         }
         else if (www.error != null) {
             Debug.Log("asset bundle not found, error = " + www.error);
         } else {
+            bundles[type] = www.assetBundle;
             Debug.Log("asset load success");
         }
     }

@@ -74,6 +74,19 @@ public class Debuff : MonoBehaviour {
 		}
 	}
 	
+	private float strongestOtherSlow()
+	{
+		float slow = 0;
+		foreach(Debuff other in target.debuffList)
+		{
+			if(other != this && other.moveSlow > slow)
+			{
+				slow = other.moveSlow;
+			}
+		}
+		return slow;
+	}
+	
 	IEnumerator debuffTask()
 	{
 		Material mat = target.GetComponentInChildren<SkinnedMeshRenderer>().material;
@@ -81,8 +94,8 @@ public class Debuff : MonoBehaviour {
 		//show special effect
 		if(moveSlow > 0)
 		{
-			//set move speed
-			target.setMoveSpeedMultiplier(1.0f-moveSlow);
+			//set move speed, unless a stronger slow is still on
+			target.setMoveSpeedMultiplier(1.0f-Mathf.Max(moveSlow, strongestOtherSlow()));
 			// When a debuff both slows and damages, the damage tint set below wins.
 			mat.SetColor("_Color", NGUITools.ParseColor("2A7AFFFF", 0));
 		}
@@ -109,8 +122,8 @@ public class Debuff : MonoBehaviour {
 		//remove special effect
 		if(moveSlow > 0)
 		{
-			//reset move speed
-			target.setMoveSpeedMultiplier(1.0f);
+			//reset move speed to the strongest slow still on
+			target.setMoveSpeedMultiplier(1.0f-strongestOtherSlow());
 			mat.SetColor("_Color", Color.white);
 		}
 		

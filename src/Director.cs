@@ -65,5 +65,9 @@ public class Director {
 			
 			
 		}
+		else{
+			_singleton.sceneList.RemoveAt(0);
+			_singleton.sceneList.Insert(0, sceneName);
+		}
     }
 }

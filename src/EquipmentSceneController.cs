@@ -201,11 +201,11 @@ public class EquipmentSceneController : MonoBehaviour {
         // Coins are taken only after the slot is set. This change, the slot and the sold-out mark
         // are all written by the single save below.
         UserData.current.coin -= price;
-        // Matches the saved stock entry by id. If the same id is stocked twice, the first entry is
-        // the one marked sold out.
-        EquipmentInfo targetInfo = UserData.current.shopEquipmentList.Find((EquipmentInfo item)=> {
-                return item.equipmentId == itemId;
-            });
+        // Matches the saved stock entry by the tapped tile's place, as the tiles are built in stock
+        // order, so a second tile of the same id marks its own entry.
+        EquipmentInfo targetInfo = UserData.current.shopEquipmentList[shopEquipmentList.FindIndex((ShopEquipmentItem item)=> {
+                return ShopEquipmentItemStatus.OnSaleSelected == item.shopEquipmentItemStatus;
+            })];
         targetInfo.status = ShopEquipmentItemStatus.SoldOut;
         UserData.current.saveIntoFile();
 

@@ -1,14 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Modal tutorial panel: the game is paused for as long as this panel exists.
+/// Modal tutorial panel: the game is paused for as long as any such panel exists.
 /// </summary>
 public class GuidePanel : MonoBehaviour
 {
     public GameObject okBtn;
+    static int shownCount;
     
     protected void Awake()
     {
+        shownCount++;
         Time.timeScale = 0f;
 
         UIEventListener.Get(okBtn).onClick = didPressOkBtn;
@@ -27,11 +29,11 @@ public class GuidePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores normal time when the panel goes away.
+    /// Restores normal time when the last panel goes away.
     /// </summary>
     protected void OnDestroy()
     {
-        Time.timeScale = 1f;
+        if (--shownCount == 0) Time.timeScale = 1f;
     }
 
     void didPressOkBtn(GameObject btn)

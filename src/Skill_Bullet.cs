@@ -67,7 +67,8 @@ public class Skill_Bullet : Skill
 				MainSceneController.current.character.hurt(damage, caster.GetComponent<Enemy>());
 				Destroy(gameObject);
 			}
-		} else if ((targetMask & Skill.TargetBit.enemy) > 0) {
+		}
+		if ((targetMask & Skill.TargetBit.enemy) > 0) {
 			if (LayerMask.NameToLayer("Enemy") == other.gameObject.layer) {
 				Enemy enemy = other.gameObject.GetComponentInParent<Enemy>();
 				if (enemy != null) {

@@ -47,7 +47,7 @@ public class Skill_Field : Skill {
 			enemy.transform.position = Vector3.MoveTowards(
 				enemy.transform.position, transform.position, -0.5f);
 			string audioName = string.Format("ShieldHit_{0}", Random.Range(1, 4));
-			AudioPlayer.current.playSound("ShieldHit", 0.3f);
+			AudioPlayer.current.playSound(audioName, 0.3f);
 		}
 		
 		yield return 0;

@@ -29,13 +29,14 @@ public class UIEdgeOfScreen : MonoBehaviour {
 	void Update () {
 		dir = Camera.main.WorldToViewportPoint(transform.position);
 
-		// A negative z means the object is behind the camera, where the viewport x and y are not
-		// meaningful.
+		// A negative z means the object is behind the camera, where the viewport x and y come out
+		// mirrored through the centre.
 		if (dir.x < 0f || dir.x > 1f || dir.y < 0f || dir.y > 1f || dir.z < 0f) {
 			showIndicator();
 
 			dir.x -= 0.5f;
 			dir.y -= 0.5f;
+			if (dir.z < 0f) dir *= -1f;
 			dir.z = 0;
 			// Scales the offset from the centre so its larger axis becomes ±1, which puts the
 			// marker on the rectangle's edge. For example (1.5, 0.75) becomes (1, 0.5).

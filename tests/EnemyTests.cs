@@ -137,7 +137,17 @@ public class EnemyTests : GameTest
         d.totalTime = 2.5f;
         Run("wait 0.1");
         Assert.Equal(1.75f, e.agent.speed);
-        Run("wait 2.2");
+        var weaker = new GameObject("Debuff").AddComponent<Debuff>();
+        weaker.transform.parent = e.findEnemyBody();
+        weaker.target = e;
+        weaker.debuffName = "Weaker";
+        weaker.moveSlow = 0.2f;
+        weaker.totalTime = 1;
+        Run("wait 0.1");
+        Assert.Equal(1.75f, e.agent.speed); // the stronger slow holds, also once the weaker ends
+        Run("wait 1");
+        Assert.Equal(1.75f, e.agent.speed);
+        Run("wait 1.1");
         Assert.Equal(86, e.hp);
         Run("wait 0.5");
         Assert.Equal(3.5f, e.agent.speed);

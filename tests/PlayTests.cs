@@ -96,8 +96,8 @@ public class PlayTests : GameTest
         Run("wait 10.2");
         Assert.True(door.activeSelf);
         Assert.DoesNotContain(Show(), l => l.StartsWith("object EdgeIndicator_Generator"));
-        InPlay.WalkTo(InPlay.Me + new Vector3(0, 0, 20), 5);
-        Assert.Contains(Show(), l => l.StartsWith("object EdgeIndicator_VictoryPoint"));
+        InPlay.WalkTo(InPlay.Me + new Vector3(0, 0, 30), 5);
+        Assert.True(InPlay.All("EdgeIndicator_VictoryPoint")[0].y < 0); // behind the camera: bottom edge
         var exit = InPlay.All("VictoryPoint")[0];
         InPlay.WalkTo(exit, 3.4f);
         Assert.Equal(kGameStatus.ongoing, c.stageStatus);
