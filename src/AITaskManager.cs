@@ -40,7 +40,7 @@ public class AITaskManager {
 	public Hashtable getEnemyInfo(int enemyType) {
 		for (int i=0; i<getEnemyTypeNum(); ++i) {
 			var dataInfo = dataList[i];
-			var id = (int)dataInfo.intForKey("enemyType");
+			var id = dataInfo.intForKey("enemyType");
 			if (id == enemyType)
 				return dataInfo;
 		}
@@ -55,7 +55,7 @@ public class AITaskManager {
 		if (info == null)
 			return 0;
 		
-		return (int)info.intForKey("move");
+		return info.intForKey("move");
 	}
 
 	public int getHurt(int enemyType) {
@@ -63,7 +63,7 @@ public class AITaskManager {
 		if (info == null)
 			return 0;
 		
-		return (int)info.intForKey("hurt");
+		return info.intForKey("hurt");
 	}
 
 	public int getAttack(int enemyType) {
@@ -71,7 +71,7 @@ public class AITaskManager {
 		if (info == null)
 			return 0;
 		
-		return (int)info.intForKey("attack");
+		return info.intForKey("attack");
 	}
 
     public int getDie(int enemyType) {
@@ -79,7 +79,7 @@ public class AITaskManager {
         if (info == null)
             return 0;
 
-        return (int)info.intForKey("die");
+        return info.intForKey("die");
     }
 
 

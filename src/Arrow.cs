@@ -118,7 +118,7 @@ public class Arrow : MonoBehaviour
     void playHitEffect(){
         GameObject effect = CommonUI.loadPrefabFromAssetBundle("Effects","HitEnemyEffect");
         if(effect!=null){
-            GameObject ins = Instantiate(effect) as GameObject;
+            GameObject ins = Instantiate(effect);
             CommonUI.addChild(this.gameObject,ins);
             // Detached so the effect outlives the arrow being destroyed next.
             ins.transform.parent = null;

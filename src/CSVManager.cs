@@ -43,7 +43,7 @@ public class CSVManager <T> where T : class,new() {
     public Hashtable getDataInfo(int dataId) {
         for (int i = 0; i < getDataNum(); ++i) {
             var dataInfo = dataList[i];
-            var id = (int)dataInfo.intForKey(keyDataId);
+            var id = dataInfo.intForKey(keyDataId);
             if (id == dataId) {
                 return dataInfo;
             }
@@ -59,7 +59,7 @@ public class CSVManager <T> where T : class,new() {
         if (idx < getDataNum())
         {
             var dataInfo = dataList[idx];
-            dataId = (int)dataInfo.intForKey(keyDataId);
+            dataId = dataInfo.intForKey(keyDataId);
         }
         return dataId;
     }

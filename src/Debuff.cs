@@ -21,7 +21,7 @@ public class Debuff : MonoBehaviour {
 		GameObject fx = CommonUI.loadPrefabFromAssetBundle("Effects", effectName);
 		if(fx != null)
 		{
-			effect = (GameObject)Instantiate(fx);
+			effect = Instantiate(fx);
 			CommonUI.addChild(gameObject, effect);
 			effect.name = "Effect";
 		}

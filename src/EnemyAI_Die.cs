@@ -49,7 +49,7 @@ public class EnemyAI_Die : Action {
 			return;
 		}
 
-		GameObject obj = GameObject.Instantiate(prefab) as GameObject;
+		GameObject obj = GameObject.Instantiate(prefab);
 		CommonUI.addChild(MainSceneController.current.supplyNode, obj);
 		obj.transform.position = transform.position;
 		Supply supply = obj.GetComponent<Supply>();

@@ -20,14 +20,14 @@ public class EnemyManager : CSVManager<EnemyManager> {
         if (info == null)
             return 0;
 
-        return (int)info.intForKey("hpMax");
+        return info.intForKey("hpMax");
     }
     public int getAttackPower(int enemyType) {
         var info = getDataInfo(enemyType);
         if (info == null)
             return 0;
 
-        return (int)info.intForKey("attackPower");
+        return info.intForKey("attackPower");
     }
 
     public float getAttackRange(int enemyType) {
@@ -35,7 +35,7 @@ public class EnemyManager : CSVManager<EnemyManager> {
         if (info == null)
             return 0.0f;
 
-        return (float)info.floatForKey("attackRange");
+        return info.floatForKey("attackRange");
     }
 
     public float getAttackInterval(int enemyType) {
@@ -43,21 +43,21 @@ public class EnemyManager : CSVManager<EnemyManager> {
         if (info == null)
             return 0.0f;
 
-        return (float)info.floatForKey("attackInterval");
+        return info.floatForKey("attackInterval");
     }
     public float getMoveSpeed(int enemyType) {
         var info = getDataInfo(enemyType);
         if (info == null)
             return 0.0f;
 
-        return (float)info.floatForKey("moveSpeed");
+        return info.floatForKey("moveSpeed");
     }
     public int getScore(int enemyType) {
         var info = getDataInfo(enemyType);
         if (info == null)
             return 0;
 
-        return (int)info.intForKey("score");
+        return info.intForKey("score");
     }
 
     public int getDropCoin(int enemyType) {
@@ -65,7 +65,7 @@ public class EnemyManager : CSVManager<EnemyManager> {
         if (info == null)
             return 0;
 
-        return (int)info.intForKey("dropCoin");
+        return info.intForKey("dropCoin");
     }
 
     public float getHeight(int enemyType) {
@@ -74,7 +74,7 @@ public class EnemyManager : CSVManager<EnemyManager> {
             return 2.0f;
 
         // Height falls back to 2.0 both for a missing row and for an empty height column.
-        return (float)info.floatForKey("height", 2.0f);
+        return info.floatForKey("height", 2.0f);
     }
 
     public Enemy.kAttackMode getAttackMode(int enemyType) {

@@ -20,7 +20,7 @@ public class EquipmentManager : CSVManager<EquipmentManager> {
         if (dataInfo == null)
             return 0;
 
-        return (int)dataInfo.intForKey("unlockPrice");
+        return dataInfo.intForKey("unlockPrice");
     }
 
     public int getRmb(int equipmentId) {
@@ -28,7 +28,7 @@ public class EquipmentManager : CSVManager<EquipmentManager> {
         if (dataInfo == null)
             return 0;
 
-        return (int)dataInfo.intForKey("rmb");
+        return dataInfo.intForKey("rmb");
     }
 
     /// <summary>

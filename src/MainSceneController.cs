@@ -413,7 +413,7 @@ public class MainSceneController : MonoBehaviour
     { 
       return; 
     }
-    GameObject pSupply = GameObject.Instantiate(pRes) as GameObject;
+    GameObject pSupply = GameObject.Instantiate(pRes);
     pSupply.transform.position = this.character.transform.position;
     this.sr = pSupply.GetComponent<SupplyRabbit>();
   }
@@ -426,7 +426,7 @@ public class MainSceneController : MonoBehaviour
     { 
       return; 
     }
-    GameObject pMeteor = GameObject.Instantiate(pRes) as GameObject;
+    GameObject pMeteor = GameObject.Instantiate(pRes);
     pMeteor.transform.position = this.character.transform.position;
     this.mr = pMeteor.GetComponent<MeteorRabbit>();
   }
@@ -437,7 +437,7 @@ public class MainSceneController : MonoBehaviour
     if (null == this.screenShot)
     {
       this.screenShot = 
-        new Texture2D((int)Screen.width, (int)Screen.height);
+        new Texture2D(Screen.width, Screen.height);
     }
     // Reading before the frame finishes rendering would capture an incomplete image.
     yield return new WaitForEndOfFrame();

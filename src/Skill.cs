@@ -48,7 +48,7 @@ public class Skill : MonoBehaviour {
 		GameObject fx = CommonUI.loadPrefabFromAssetBundle("Effects", effectName);
 		if(fx != null)
 		{
-			GameObject ins_fx = (GameObject)Instantiate(fx);
+			GameObject ins_fx = Instantiate(fx);
 			CommonUI.addChild(gameObject, ins_fx);
 			// Detaching keeps the effect at its spawn point instead of following the skill.
 			if(!followSkill)

@@ -42,7 +42,7 @@ public class Skill_Rain : Skill {
 	private void showEffect() {
 		GameObject effectPrefab = CommonUI.loadPrefabFromAssetBundle("Effects", effectName);
 		if (null != effectPrefab) {
-			GameObject effect = GameObject.Instantiate(effectPrefab) as GameObject;
+			GameObject effect = GameObject.Instantiate(effectPrefab);
 			CommonUI.addChild(gameObject, effect);
 			effect.transform.parent = null;
 			Destroy(effect, effectDuration);

@@ -33,7 +33,7 @@ public class Supply : MonoBehaviour
 		{
 			return;
 		}
-		model = GameObject.Instantiate(model_prefab) as GameObject;
+		model = GameObject.Instantiate(model_prefab);
 		CommonUI.addChild(gameObject, model);
 	}
 
@@ -139,7 +139,7 @@ public class Supply : MonoBehaviour
 		GameObject effect_model;
 		if (null != effect_prefab)
 		{
-			effect_model = GameObject.Instantiate(effect_prefab) as GameObject;
+			effect_model = GameObject.Instantiate(effect_prefab);
 			CommonUI.addChild(player.gameObject, effect_model);
 			Destroy(effect_model, 2f);
 		}
@@ -216,7 +216,7 @@ public class Supply : MonoBehaviour
 			return;
 		}
 
-		GameObject model = GameObject.Instantiate(arrow_tower_prefab) as GameObject;
+		GameObject model = GameObject.Instantiate(arrow_tower_prefab);
 		CommonUI.addChild(MainSceneController.current.supplyNode, model);
 		model.transform.position = transform.position;
 		model.transform.Rotate(0f, Random.Range(0f, 360f), 0f);
@@ -244,7 +244,7 @@ public class Supply : MonoBehaviour
 		GameObject effect_prefab = CommonUI.loadPrefabFromAssetBundle("Effects", "SupplyCoinEffect");
 		if (null != effect_prefab)
 		{
-			GameObject effect_model = GameObject.Instantiate(effect_prefab) as GameObject;
+			GameObject effect_model = GameObject.Instantiate(effect_prefab);
 			CommonUI.addChild(player.gameObject, effect_model);
 			Destroy(effect_model, 2f);
 		}

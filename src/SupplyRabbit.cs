@@ -65,7 +65,7 @@ public class SupplyRabbit : MonoBehaviour
 		GameObject effect_prefab = CommonUI.loadPrefabFromAssetBundle("Effects", "SupplyEnterEffect");
 		if (null != effect_prefab)
 		{
-			GameObject effect_model = GameObject.Instantiate(effect_prefab) as GameObject;
+			GameObject effect_model = GameObject.Instantiate(effect_prefab);
 			effect_model.transform.position = pos;
 			Destroy(effect_model, 2f);
 		}
@@ -75,7 +75,7 @@ public class SupplyRabbit : MonoBehaviour
 		GameObject supply_prefab = Resources.Load("Prefab/Supply") as GameObject;
 		if (null != supply_prefab)
 		{
-			GameObject supply_model = GameObject.Instantiate(supply_prefab) as GameObject;
+			GameObject supply_model = GameObject.Instantiate(supply_prefab);
 			CommonUI.addChild(MainSceneController.current.supplyNode, supply_model);
 			supply_model.transform.position = pos;
 			Supply supply = supply_model.GetComponent<Supply>();
