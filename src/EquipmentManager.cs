@@ -58,8 +58,7 @@ public class EquipmentManager : CSVManager<EquipmentManager> {
         if (dataInfo == null)
             return 0;
 
-        var attributeValue = dataInfo.intForKey("hp");
-        return (int)attributeValue;
+        return dataInfo.intForKey("hp");
     }
 
     public int getSpeed(int equipmentId) {
@@ -67,8 +66,7 @@ public class EquipmentManager : CSVManager<EquipmentManager> {
         if (dataInfo == null)
             return 0;
 
-        var attributeValue = dataInfo.intForKey("speed");
-        return (int)attributeValue;
+        return dataInfo.intForKey("speed");
     }
 
     public int getAgility(int equipmentId) {
@@ -76,8 +74,7 @@ public class EquipmentManager : CSVManager<EquipmentManager> {
         if (dataInfo == null)
             return 0;
 
-        var attributeValue = dataInfo.intForKey("agility");
-        return (int)attributeValue;
+        return dataInfo.intForKey("agility");
     }
 
     public int getMechanic(int equipmentId) {
@@ -85,8 +82,7 @@ public class EquipmentManager : CSVManager<EquipmentManager> {
         if (dataInfo == null)
             return 0;
 
-        var attributeValue = dataInfo.intForKey("mechanic");
-        return (int)attributeValue;
+        return dataInfo.intForKey("mechanic");
     }
 
     public int getLuck(int equipmentId) {
@@ -94,8 +90,7 @@ public class EquipmentManager : CSVManager<EquipmentManager> {
         if (dataInfo == null)
             return 0;
 
-        var attributeValue = dataInfo.intForKey("luck");
-        return (int)attributeValue;
+        return dataInfo.intForKey("luck");
     }
 
     public string getIcon(int equipmentId) {

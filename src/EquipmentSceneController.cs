@@ -279,8 +279,7 @@ public class EquipmentSceneController : MonoBehaviour {
         populatePlayerEquipment(oldEquipController.equipmentId, playerOldItem);
         populatePlayerEquipment(equipmentId, playerNewItem);
 
-        int i = CSVManager<EquipmentManager>.sharedManager().getPrice(equipmentId);
-        coinLabel.text = i.ToString();
+        coinLabel.text = CSVManager<EquipmentManager>.sharedManager().getPrice(equipmentId).ToString();
         myEquipNode.SetActive(false);
         compareNode.SetActive(true);
     }

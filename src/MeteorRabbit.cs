@@ -51,8 +51,8 @@ public class MeteorRabbit : MonoBehaviour
 		// Drops from 30 units above a random point within 6 units of the player, then snaps to the
 		// Environment ground below; if nothing is hit, it lands on the player.
 		Vector2 v = Random.insideUnitCircle * 6f;
-		Vector3 vv = new Vector3(v.x, 30f, v.y);
-		Vector3 point = MainSceneController.current.character.transform.position + vv;
+		Vector3 offset = new Vector3(v.x, 30f, v.y);
+		Vector3 point = MainSceneController.current.character.transform.position + offset;
 
 		Ray ray = new Ray(point, Vector3.down);
 		RaycastHit hit;

@@ -40,14 +40,11 @@ public class ShareMenu : MonoBehaviour
 		MainSceneController owner = MainSceneController.current;
 		screenShot.mainTexture = owner.screenShot;
 		
-		int gameTime = owner.gameTime;
-		timeLabel.text = gameTime.ToString();
+		timeLabel.text = owner.gameTime.ToString();
 		
-		int totalKill = owner.totalKill;
-		killLabel.text = totalKill.ToString();
+		killLabel.text = owner.totalKill.ToString();
 		
-		int highCombo = owner.highCombo;
-		comboLabel.text = highCombo.ToString();
+		comboLabel.text = owner.highCombo.ToString();
 		
 		levelLabel.text = string.Format("Lv. {0}", UserData.current.stageLevel);
 		// This node is turned on only after the labels and screenshot are filled in.

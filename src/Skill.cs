@@ -99,8 +99,7 @@ public class Skill : MonoBehaviour {
     {
         Enemy result = null;
         float maxDis = range;
-        MainSceneController gameScene = MainSceneController.current;
-        Enemy[] enemies = gameScene.enemyNode.GetComponentsInChildren<Enemy>();
+        Enemy[] enemies = MainSceneController.current.enemyNode.GetComponentsInChildren<Enemy>();
         if(enemies != null)
         {
             for(int i = 0; i < enemies.Length; i++)

@@ -130,8 +130,7 @@ public class StageSceneController : MonoBehaviour {
 		// Touches are blocked for 0.5 s so a second tap cannot start another scene change. The
 		// menu is told to skip its fade-in.
 		DisableTouch.begin (0.5f);
-		var menuSceneConfig = Director.SharedDirector ().menuSceneConfig;
-		menuSceneConfig.fadeIn = false;
+		Director.SharedDirector ().menuSceneConfig.fadeIn = false;
 		Director.replaceScene ("MenuScene");
 	}
 

@@ -27,8 +27,7 @@ public class Supply : MonoBehaviour
 
 	void initModel()
 	{
-		string name = info.supplyId.ToString();
-		GameObject model_prefab = CommonUI.loadPrefabFromAssetBundle("Supply", name);
+		GameObject model_prefab = CommonUI.loadPrefabFromAssetBundle("Supply", info.supplyId.ToString());
 		if (null == model_prefab)
 		{
 			return;

@@ -51,8 +51,8 @@ public class SupplyRabbit : MonoBehaviour
 	void redirect()
 	{
 		Vector2 v = Random.insideUnitCircle * 6f;
-		Vector3 vv = new Vector3(v.x, 0f, v.y);
-		Vector3 point = MainSceneController.current.character.transform.position + vv;
+		Vector3 offset = new Vector3(v.x, 0f, v.y);
+		Vector3 point = MainSceneController.current.character.transform.position + offset;
 		agent.enabled = true;
 		agent.SetDestination(point);
 		agent.Resume();

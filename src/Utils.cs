@@ -264,8 +264,7 @@ public static class Utils
 	public static DateTime localSecondsToDate(double seconds)
 	{
 		DateTime startDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-		DateTime serverDate = startDate.AddSeconds(seconds);
-		return serverDate;
+		return startDate.AddSeconds(seconds);
 	}
 	
 	public static DateTime timestampToDate(double timestamp)
