@@ -33,7 +33,7 @@ public class ChallengePanel : MonoBehaviour {
 		}
 		UserData.current.medal -= kCoinStageMedalCost;
 		// The bonus stage always starts at level 1.
-		UserData.current.stageInUse = 10001;
+		UserData.current.stageInUse = (int)kStageId.coin;
 		UserData.current.stageLevel = 1;
 		Director.replaceScene ("MainScene");
 	}

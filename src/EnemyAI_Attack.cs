@@ -116,8 +116,8 @@ public class EnemyAI_Attack : Action
 		{
 			bullet.transform.position = enemy.firePoint.position;
 			bullet.transform.forward = enemy.getFireDirction();
-			// Adds layer bit 2 to the bullet's target mask.
-			bullet.targetMask |= 2;
+			// Lets the bullet hit the character.
+			bullet.targetMask |= Skill.TargetBit.character;
 			bullet.caster = enemy;
 			bullet.damage = enemy.attackPower;
 			bullet.range = 100f;

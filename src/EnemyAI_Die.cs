@@ -54,7 +54,7 @@ public class EnemyAI_Die : Action {
 		obj.transform.position = transform.position;
 		Supply supply = obj.GetComponent<Supply>();
 		// The coin amount is passed through extra.
-		supply.info = new SupplyInfo(220008);
+		supply.info = new SupplyInfo((int)kSupplyId.coin);
 		supply.extra = enemy.dropCoin;
 	}
 }

@@ -51,7 +51,7 @@ public class GameOverPanel : MonoBehaviour
 			ctrl.stageStatus = kGameStatus.failed;
 		}
 		
-		if(UserData.current.stageInUse == 10001)
+		if(UserData.current.stageInUse == (int)kStageId.coin)
 		{
 			retryBtn.SetActive(false);
 		}
@@ -88,7 +88,7 @@ public class GameOverPanel : MonoBehaviour
 	{
 		AdsController.current.playAds(AdsController.kRewardType.coin, delegate
               {
-			UserData.current.coin += 200;
+			UserData.current.coin += AdsController.kAdsRewardCoin;
 			MoneyNode.refresh();
 			// Hiding the button limits the coin reward to once per panel.
 			disableAdBtn();

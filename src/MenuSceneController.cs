@@ -70,7 +70,7 @@ public class MenuSceneController : MonoBehaviour {
             Director.replaceScene("StageScene");
             
         } else {
-            UserData.current.stageInUse = 10000;
+            UserData.current.stageInUse = (int)kStageId.guide;
             UserData.current.stageLevel = 1;
             Director.replaceScene("MainScene");
         }
@@ -107,14 +107,13 @@ public class MenuSceneController : MonoBehaviour {
             AdsController.current.playAds(AdsController.kRewardType.coin, delegate {
                 // The cooldown clock starts only when the count was 10 before this view. For
                 // example, watching at 10 records the time and leaves 9.
-                if (UserData.current.adsCnt >= 10) {
+                if (UserData.current.adsCnt >= AdsController.kAdsCntMax) {
                     UserData.current.adsCdStartTime = Utils.dateToTotalSeconds(System.DateTime.Now);    
                 }
                 UserData.current.adsCnt--;
                 // Each watched ad grants 200 coins; the new count and coins are written to file at
                 // the end of the callback.
-                var num = 200;
-                UserData.current.coin += num;
+                UserData.current.coin += AdsController.kAdsRewardCoin;
                 MoneyNode.refresh();
                 adsBtn.SetActive((UserData.current.adsCnt > 0));
                 showAdsLabel();
@@ -170,7 +169,7 @@ public class MenuSceneController : MonoBehaviour {
     private void showAdsLabel () {
         adsCntLabel.text = string.Format("{0}x", UserData.current.adsCnt);
         // At 10 views the count is full and no countdown is shown.
-        if (UserData.current.adsCnt >= 10)
+        if (UserData.current.adsCnt >= AdsController.kAdsCntMax)
         {
             adsTimeLabel.enabled = false;
         }

@@ -69,9 +69,9 @@ public class MeteorRabbit : MonoBehaviour
 		if (null != skill)
 		{
 			skill.transform.position = point;
-			// Targets are set by mask 0x3 here, unlike the supply bomb which ORs 0x1 into the
-			// default mask.
-			skill.targetMask = 0x3;
+			// Targets are set to both enemies and the character here, unlike the supply bomb which ORs
+			// enemy into the default mask.
+			skill.targetMask = Skill.TargetBit.enemy | Skill.TargetBit.character;
 			skill.damage = 100;
 			skill.range = 5f;
 			skill.effectName = "CometEffect";

@@ -80,7 +80,7 @@ public class Supply : MonoBehaviour
 		if (null != skill)
 		{
 			skill.transform.position = transform.position;
-			skill.targetMask |= 0x1;
+			skill.targetMask |= Skill.TargetBit.enemy;
 			skill.damage = info.damage;
 			skill.range = 15f;
 			skill.effectName = "SupplyExplodeEffect";
@@ -96,7 +96,7 @@ public class Supply : MonoBehaviour
 		if (null != skill)
 		{
 			skill.transform.position = transform.position;
-			skill.targetMask |= 0x1;
+			skill.targetMask |= Skill.TargetBit.enemy;
 			skill.damage = info.damage;
 			skill.range = 10f;
 			skill.effectName = "SupplyFrozenEffect";

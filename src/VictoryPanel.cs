@@ -93,7 +93,7 @@ public class VictoryPanel : MonoBehaviour {
 			
 			//challenge
 			if(gameTime < 180){	//< 180秒就算挑战
-				var info = stageInfo.getChallengeInfo(1);
+				var info = stageInfo.getChallengeInfo((int)kChallengeId.time);
 				if(info.completeLv < lv){
 					// Medals are paid only for levels past the last completed one. With completeLv
 					// 3 and lv 5 the player gets 2 medals, and a replay at lv 5 gives none.
@@ -102,14 +102,14 @@ public class VictoryPanel : MonoBehaviour {
 				}
 			}
 			if(ctrl.damageTaken == 0){
-				var info = stageInfo.getChallengeInfo(2);
+				var info = stageInfo.getChallengeInfo((int)kChallengeId.noDamage);
 				if(info.completeLv < lv){
 					UserData.current.medal += lv - info.completeLv;
 					info.completeLv = lv;
 				}
 			}
 			if(combo >= 30){	//>= 30 combo
-				var info = stageInfo.getChallengeInfo(3);
+				var info = stageInfo.getChallengeInfo((int)kChallengeId.combo);
 				if(info.completeLv < lv){
 					UserData.current.medal += lv - info.completeLv;
 					info.completeLv = lv;
