@@ -56,7 +56,7 @@ public class EquipmentSceneController : MonoBehaviour {
         resetShopEquipmentItemSelectedStatus();
         initPlayEquipList();
 
-        ReYunSDKController.current.trackEvent("enterEquipmentScene");
+        ReYunSDKController.current.trackEvent(TrackEventName.enterEquipmentScene);
     }
 
     private void initPlayEquipList()
@@ -220,7 +220,7 @@ public class EquipmentSceneController : MonoBehaviour {
             });
         shopItemSeletedController.soldOut();
 
-        ReYunSDKController.current.trackEvent("buyEquipment");
+        ReYunSDKController.current.trackEvent(TrackEventName.buyEquipment);
     }
 
     void didRefreshShopList(GameObject btn)
@@ -245,7 +245,7 @@ public class EquipmentSceneController : MonoBehaviour {
         myEquipNode.SetActive(true);
         compareNode.SetActive(false);
 
-        ReYunSDKController.current.trackEvent("refreshEquipment");
+        ReYunSDKController.current.trackEvent(TrackEventName.refreshEquipment);
     }
 
     void didPressBackBtn(GameObject btn)

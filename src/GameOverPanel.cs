@@ -94,7 +94,7 @@ public class GameOverPanel : MonoBehaviour
 			disableAdBtn();
 		}, null);
 
-		ReYunSDKController.current.trackEvent("watchAds_revive");
+		ReYunSDKController.current.trackEvent(TrackEventName.watchAds_revive);
 	}
 	
 	private void didPressAdReviveBtn(GameObject btn)

@@ -99,7 +99,7 @@ public class IapCoinItem : MonoBehaviour {
             {
                 if(success)
                 {
-                    string str = string.Format("{0}_{1}", "iapCoinSuccess", coinId);
+                    string str = string.Format("{0}_{1}", TrackEventName.iapCoinSuccess, coinId);
                     ReYunSDKController.current.trackEvent(str);
                 }
                 else
@@ -112,7 +112,7 @@ public class IapCoinItem : MonoBehaviour {
                     {
                         OSD.showHintOsd("purchase failed, id = " + productId);
                     }
-                    string str = string.Format("{0}_{1}", "iapCoinFailed", coinId);
+                    string str = string.Format("{0}_{1}", TrackEventName.iapCoinFailed, coinId);
                     ReYunSDKController.current.trackEvent(str);
                 }
             }

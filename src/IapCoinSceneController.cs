@@ -22,7 +22,7 @@ public class IapCoinSceneController : MonoBehaviour
     {
         showList();
         // Fires once per scene entry, after the list is built.
-        ReYunSDKController.current.trackEvent("enterIapScene");
+        ReYunSDKController.current.trackEvent(TrackEventName.enterIapScene);
     }
 	
 	// Update is called once per frame

@@ -315,7 +315,7 @@ public class MainSceneController : MonoBehaviour
     this.mr.startMeteor();
 
     string event_id = 
-      string.Format("{0}_{1}_{2}", "startStage", 
+      string.Format("{0}_{1}_{2}", TrackEventName.startStage, 
                     UserData.current.stageInUse,
                     UserData.current.stageLevel);
     ReYunSDKController.current.trackEvent(event_id);

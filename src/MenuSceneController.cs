@@ -82,7 +82,7 @@ public class MenuSceneController : MonoBehaviour {
     }
     void didPressLeaderBoardBtn(GameObject btn) {
         GameCenterController.current.showLeaderBoard();
-        ReYunSDKController.current.trackEvent("enterLeaderboard");
+        ReYunSDKController.current.trackEvent(TrackEventName.enterLeaderboard);
     }
     void didPressEquipmentBtn(GameObject btn) {
         DisableTouch.begin(0.5f);
@@ -121,7 +121,7 @@ public class MenuSceneController : MonoBehaviour {
                 Debug.Log("MenuSceneController=> Menu Ads watch success");
                 UserData.current.saveIntoFile();
             });
-            ReYunSDKController.current.trackEvent("watchAds_menu");
+            ReYunSDKController.current.trackEvent(TrackEventName.watchAds_menu);
         }
     }
     IEnumerator loadEnvironmentTask() {

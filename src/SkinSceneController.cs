@@ -42,7 +42,7 @@ public class SkinSceneController : MonoBehaviour {
 		scrollview.onCenterBegin = onScrollerCenterBegin;
 		showList ();
 
-		ReYunSDKController.current.trackEvent ("enterSkinScene");
+		ReYunSDKController.current.trackEvent (TrackEventName.enterSkinScene);
 	}
 	
 	// Update is called once per frame
@@ -139,7 +139,7 @@ public class SkinSceneController : MonoBehaviour {
 		// stay unchanged.
 		if (detailItem.unlockByCoin ()) {
 			refreshSkinDetail (detailItem);
-			var eventId = string.Format ("{0}_{1}", "buySkin", detailItem.info.skinId);
+			var eventId = string.Format ("{0}_{1}", TrackEventName.buySkin, detailItem.info.skinId);
 			ReYunSDKController.current.trackEvent (eventId);
 		}
 	}

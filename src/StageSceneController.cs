@@ -51,7 +51,7 @@ public class StageSceneController : MonoBehaviour {
 		scrollview.onCenterBegin = onScrollerCenterBegin;
 		showList ();
 
-		ReYunSDKController.current.trackEvent ("enterStageScene");
+		ReYunSDKController.current.trackEvent (TrackEventName.enterStageScene);
 	}
 	
 	// Update is called once per frame
@@ -156,7 +156,7 @@ public class StageSceneController : MonoBehaviour {
 		}
 		if (detailItem.unlockByCoin ()) {
 			refreshStageDetail (detailItem);
-			var eventId = string.Format ("{0}_{1}", "buyStage", detailItem.info.stageId);
+			var eventId = string.Format ("{0}_{1}", TrackEventName.buyStage, detailItem.info.stageId);
 			ReYunSDKController.current.trackEvent (eventId);
 		}
 	}

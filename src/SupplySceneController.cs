@@ -37,7 +37,7 @@ public class SupplySceneController : MonoBehaviour {
 		scrollview.onCenterBegin = onScrollerCenterBegin;
 		showList ();
 
-		ReYunSDKController.current.trackEvent ("enterSupplyScene");
+		ReYunSDKController.current.trackEvent (TrackEventName.enterSupplyScene);
 	}
 	
 	// Update is called once per frame
@@ -108,7 +108,7 @@ public class SupplySceneController : MonoBehaviour {
 		if (detailItem.levelUp ()) {
 			refreshSupplyDetail (detailItem);
 			AudioPlayer.current.playSound ("UpgradeGun", 0.3f);
-			var eventId = string.Format ("{0}_{1}", "upgradeSupply", detailItem.info.supplyId);
+			var eventId = string.Format ("{0}_{1}", TrackEventName.upgradeSupply, detailItem.info.supplyId);
 			ReYunSDKController.current.trackEvent (eventId);
 		}
 	}
@@ -121,7 +121,7 @@ public class SupplySceneController : MonoBehaviour {
 		if (detailItem.buy ()) {
 			refreshSupplyDetail (detailItem);
 			AudioPlayer.current.playSound ("UpgradeGun", 0.3f);
-			var eventId = string.Format ("{0}_{1}", "buySupply", detailItem.info.supplyId);
+			var eventId = string.Format ("{0}_{1}", TrackEventName.buySupply, detailItem.info.supplyId);
 			ReYunSDKController.current.trackEvent (eventId);
 		}
 	}
