@@ -34,12 +34,12 @@ public class GameOverPanel : MonoBehaviour
 	void Start ()
 	{
 		int time = ctrl.gameTime;
-		int death = ctrl.totalKill;
+		int kills = ctrl.totalKill;
 		
 		TimeSpan t = new TimeSpan(0,0,time);
 		// TotalMinutes lets minutes pass 59: 3700 seconds shows "61:40".
 		timeLabel.text = string.Format("{0:d2}:{1:d2}", (int)t.TotalMinutes, t.Seconds);
-		killLabel.text = death.ToString();
+		killLabel.text = kills.ToString();
 		levelLabel.text = string.Format("Lv. {0}", UserData.current.stageLevel);
 		stageSp.spriteName = UserData.current.stageInUse.ToString();
 

@@ -15,28 +15,28 @@ public class HttpManager : MonoBehaviour {
 
 	private string absoulteUrl(string subUrl)
 	{
-		var appendingStr = subUrl.Split('/')[0];
+		var service = subUrl.Split('/')[0];
 		
-		int prePortNumber = 0;
-		switch (appendingStr) {
+		int port = 0;
+		switch (service) {
 		case "game":
-			prePortNumber = 9090;
+			port = 9090;
 			break;
 			
 		case "user": 
-			prePortNumber = 9090;
+			port = 9090;
 			break;
 		
 		case "map":
-			prePortNumber = 10168;
+			port = 10168;
 			break;
 			
 		default:
-			prePortNumber = 9090;
+			port = 9090;
 			break;
 		}		
 		
-		var urlStr =  String.Format("{0}:{1}/{2}", "http://hmmprod.example",prePortNumber,subUrl);		
+		var urlStr =  String.Format("{0}:{1}/{2}", "http://hmmprod.example",port,subUrl);		
 		
 		return urlStr;
 	}

@@ -58,47 +58,47 @@ public class LangController : MonoBehaviour
 	
 	private void setSysLang ()
 	{
-		curLangId = global::kLangId.auto;
+		curLangId = kLangId.auto;
 		string languageStr = string.Empty;
 		
 		
-		kLangId kLangId = kLangId.en;
+		kLangId sysLangId = kLangId.en;
 		SystemLanguage sys = getSystemLanuage ();
 		switch (sys) {
 		case SystemLanguage.Italian:
-			kLangId = kLangId.it;
+			sysLangId = kLangId.it;
 			break;
 		case SystemLanguage.Japanese:
-			kLangId = kLangId.jp;	
+			sysLangId = kLangId.jp;	
 			break;
 		case SystemLanguage.Korean:
-			kLangId = kLangId.kr;	
+			sysLangId = kLangId.kr;	
 			break;
 		case SystemLanguage.Portuguese:
-			kLangId = kLangId.por;
+			sysLangId = kLangId.por;
 			break;
 		case SystemLanguage.ChineseSimplified:
-			kLangId = kLangId.chn_s;
+			sysLangId = kLangId.chn_s;
 			break;
 		case SystemLanguage.ChineseTraditional:	
-			kLangId = kLangId.chn_t;
+			sysLangId = kLangId.chn_t;
 			break;	
 		case SystemLanguage.French:
-			kLangId = kLangId.fr;
+			sysLangId = kLangId.fr;
 			break;
 		case SystemLanguage.German:
-			kLangId = kLangId.ger;
+			sysLangId = kLangId.ger;
 			break;	
 		case SystemLanguage.Spanish:
-			kLangId = kLangId.span;
+			sysLangId = kLangId.span;
 			break;
 		default :
-			kLangId = kLangId.en;
+			sysLangId = kLangId.en;
 			break;
 		}
 
 		
-		langDict.TryGetValue (kLangId, out languageStr);
+		langDict.TryGetValue (sysLangId, out languageStr);
 		UnityEngine.Debug.LogFormat ("LangController=> use system language:{0}", languageStr);
 		Localization.language = languageStr;
 	}

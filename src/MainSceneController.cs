@@ -167,8 +167,8 @@ public class MainSceneController : MonoBehaviour
       default:
         // Normal stages cycle through four scene variants: level 1 gives +1, level 4 gives +4,
         // level 5 gives +1 again.
-        int random = 1 + (UserData.current.stageLevel - 1) % 4;
-        sceneName = string.Format("Stage_{0}", UserData.current.stageInUse + random);
+        int sceneVariant = 1 + (UserData.current.stageLevel - 1) % 4;
+        sceneName = string.Format("Stage_{0}", UserData.current.stageInUse + sceneVariant);
         break;             
     }
     

@@ -44,8 +44,8 @@ public class Skill_Bolt : Skill {
 		int index = 0;
 		while (true) {
 			float range = (0 == index) ? firstRange : jumpRange;
-			bool findCharacter = (0 == index);
-			Enemy target = findNearestEnemy(range, findCharacter, excludeTargets);
+			bool inScreen = (0 == index);
+			Enemy target = findNearestEnemy(range, inScreen, excludeTargets);
 			if (null == target) {
 				break;
 			}

@@ -19,10 +19,10 @@ public class SkinItem : MonoBehaviour {
 		if (info.skinId == UserData.current.skinInUse) {
 			UICenterOnChild center = GetComponentInParent<UICenterOnChild>();
 			if (center != null) {
-				float temp = center.springStrength;
+				float springStrength = center.springStrength;
 				center.springStrength = float.MaxValue;
 				center.CenterOn(transform);
-				center.springStrength = temp;
+				center.springStrength = springStrength;
 			}
 		}
 

@@ -16,9 +16,9 @@ public class ThirdPersonCamera : MonoBehaviour
 		// Keeps the camera's height and viewing direction, sliding it along the ground so the
 		// player stays on the same view ray.
 		Camera cam = GetComponent<Camera>();
-		Character target_ = MainSceneController.current.character;
+		Character player = MainSceneController.current.character;
 		Vector3 pos = cam.transform.position;
-		Vector3 target_pos = Utils.getPointOnLine_vp(cam.transform.forward, target_.transform.position, pos.y);
+		Vector3 target_pos = Utils.getPointOnLine_vp(cam.transform.forward, player.transform.position, pos.y);
 
 		// X and Z are clamped separately; ZoomLimit is not applied here.
 		if (moveLimit.limitX)

@@ -306,10 +306,10 @@ public static class Utils
 		var hash = md5.ComputeHash(temp);
         
         var sb = new StringBuilder();
-		foreach (var i in hash)
+		foreach (var b in hash)
 		{
 			// Uppercase hex, two digits per byte, giving a 32-character string.
-			sb.Append(i.ToString("X2"));
+			sb.Append(b.ToString("X2"));
 		}
 		return sb.ToString();
 	}
