@@ -1,4 +1,4 @@
-// Host: boots the game as the player would start it and runs the typed commands of DESIGN "The host".
+// Host: boots the game as the player would start it and runs the typed commands that the README lists.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Host: the prefabs that the game loads through Resources (GAPS 6.1-6.3); missing art is a blank
+// Host: the prefabs that the game loads through Resources; missing art is a blank
 // placeholder object with the children the code indexes.
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;

@@ -36,7 +36,7 @@ public class PlayTests : GameTest
         Assert.Equal("00:00", Label("timeLabel"));
         Run("wait 2");
         Assert.Equal("00:02", Label("timeLabel"));
-        c.character.hurt(42, null); // an enemy's hit and kill (the enemies issue)
+        c.character.hurt(42, null); // an enemy's hit and kill
         c.addScore(15);
         Assert.Contains("bar hpBar: 0.80", Show());
         Assert.Equal("15", Label("scoreLabel"));
@@ -145,7 +145,7 @@ static class InPlay
         GameHost.Run("release joyStick");
     }
 
-    // Enemies are the enemies issue's: here the character outlasts them.
+    // Enemies have their own tests: here the character outlasts them.
     public static void Tough()
     {
         var ch = MainSceneController.current.character;

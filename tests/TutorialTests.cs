@@ -60,7 +60,7 @@ public class TutorialTests : GameTest
         Ok("Generator");
         Run("wait 1");
         var ch = MainSceneController.current.character;
-        ch.hurt(ch.hp, null); // an enemy's last hit (the enemies issue)
+        ch.hurt(ch.hp, null); // an enemy's last hit
         Run("click retryBtn"); // the run is lost; the tutorial starts over
         Run("wait 1.2");
         Ok("JoyStick");
